@@ -280,7 +280,9 @@ public static class Application {
 		for (int i = 0; i < boxes.Count; i++) {
 			for (int j = i + 1; j < boxes.Count; j++) {
 				Collider2D a = boxes[i], b = boxes[j];
-				if (a.gameObject == b.gameObject || !a.Overlaps(b) || !now.Add((a, b)) || touching.Contains((a, b))) continue;
+				if (a.gameObject == b.gameObject || !a.Overlaps(b)) continue;
+				now.Add((a, b));
+				if (touching.Contains((a, b))) continue;
 				// The pair begins to overlap.
 				if (a.isTrigger || b.isTrigger) {
 					Send(a.gameObject, "OnTriggerEnter2D", b);
