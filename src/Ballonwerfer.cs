@@ -14,7 +14,6 @@ public class Ballonwerfer : MonoBehaviour {
 		// Balloons are only tossed between the left and right walls, keeping
 		// a margin of one balloon width.
 		float w = balloons[0].renderer.bounds.size.x;
-		// The margin of one balloon width keeps spawns off both walls.
 		minX = GameObject.Find("WandLinks").transform.position.x + w;
 		maxX = GameObject.Find("WandRechts").transform.position.x - w;
 		
