@@ -56,8 +56,7 @@ public class Clown : MonoBehaviour {
 			// A touched balloon bursts and its score is added to the scoreboard.
 			Ballon balloon = coll.gameObject.GetComponent<Ballon>();
 			// The score is read before Burst, because a burst balloon scores 0.
-			int score = balloon.GetScore();
-			scoreBoard.Score += score;
+			scoreBoard.Score += balloon.GetScore();
 			balloon.Burst(true);
 		}
 	}
